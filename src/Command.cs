@@ -2,11 +2,8 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using Brimeto.AuthAPI;
 using NORRALINLicenseReader.NORRALINLeaseReader;
-using NORRALINMaterialDesignStyle;
 using NORRALINUtils;
-using ExternalResources;
 using NLog;
-using Sheeets;
 using System.Reflection;
 
 namespace Brimeto.Ribbon.Sheeets

@@ -36,8 +36,8 @@ namespace Brimeto.Ribbon.Sheeets
             get => _Id;
             set
             {
-                // ElementId compares by reference here, so an equal id held in a separate instance
-                // still raises the event.
+                // ElementId compares by value, so an equal id held in a separate instance raises no
+                // event.
                 if (_Id == value) return;
                 _Id = value;
                 OnPropertyChanged(new PropertyChangedEventArgs(nameof(Id)));

@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using Brimeto.AuthAPI;
 using NORRALINUtils;
-using ExternalResources;
 using NLog;
 using System;
 
@@ -14,6 +13,6 @@ namespace Brimeto.Ribbon.Sheeets
         /// <summary>
         /// A single static slot that all instances share.
         /// </summary>
-        public static Type Command { get; set; }
+        public static Type Command { get; set; } = typeof(Command);
     }
 }

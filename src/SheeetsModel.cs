@@ -322,7 +322,7 @@ namespace Brimeto.Ribbon.Sheeets
             var doc = uiapp.ActiveUIDocument.Document;
             var uidoc = uiapp.ActiveUIDocument;
 
-            var newRevisions = Revisions.Where(x => x.IsSelected).Select(x => x.Id).ToList();
+            var selectedRevisions = Revisions.Where(x => x.IsSelected).Select(x => x.Id).ToList();
 
             using (Transaction t = new Transaction(doc,
                 LocalisedTexts.AddRevisionsTransactionName))
@@ -333,6 +333,7 @@ namespace Brimeto.Ribbon.Sheeets
                 {
                     if (sheet.IsSelected)
                     {
+                        var newRevisions = selectedRevisions.ToList();
                         if (!OverrideRevisions)
                         {
                             newRevisions.AddRange(sheet.Sheet.GetAdditionalRevisionIds());
