@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Brimeto.Ribbon.Sheeets;
 using Brimeto.Ribbon.Sheets;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -43,6 +44,17 @@ namespace Sheeets.Tests
         List<Viewport> Viewports(ViewSheet sheet) => new FilteredElementCollector(doc, sheet.Id).OfType<Viewport>().ToList();
         List<ScheduleSheetInstance> Schedules(ViewSheet sheet) => new FilteredElementCollector(doc, sheet.Id).OfType<ScheduleSheetInstance>().ToList();
         List<ViewSheet> Copies(ViewSheet source) => new FilteredElementCollector(doc).OfType<ViewSheet>().Where(x => x != source).ToList();
+
+        ViewSheet DuplicateOnce(Action<SheeetsModel> choose, bool withTitleblock = true)
+        {
+            var source = Source(withTitleblock);
+            var model = Host.Load(doc);
+            choose(model);
+
+            model.DoDuplicateSheets();
+            Assert.Equal(Result.Succeeded, Host.Process(model, doc));
+            return Copies(source).Single();
+        }
 
         static void AssertPoint(double x, double y, XYZ point)
         {
@@ -98,16 +110,13 @@ namespace Sheeets.Tests
         [Fact]
         public void DuplicateSheets_DontPlaceAndPlaceSame_LeaveViewsOff()
         {
-            var source = Source();
-            var model = Host.Load(doc);
-            model.LegendOption = ViewOptions.DontPlace;
-            model.ViewOption = ViewOptions.PlaceSame;
-            model.ScheduleOption = ViewOptions.DontPlace;
+            var copy = DuplicateOnce(model =>
+            {
+                model.LegendOption = ViewOptions.DontPlace;
+                model.ViewOption = ViewOptions.PlaceSame;
+                model.ScheduleOption = ViewOptions.DontPlace;
+            });
 
-            model.DoDuplicateSheets();
-            Assert.Equal(Result.Succeeded, Host.Process(model, doc));
-
-            var copy = Copies(source).Single();
             Assert.Empty(Viewports(copy));
             Assert.Empty(Schedules(copy));
             Assert.Empty(copy.GetAdditionalRevisionIds());
@@ -116,16 +125,13 @@ namespace Sheeets.Tests
         [Fact]
         public void DuplicateSheets_NoTitleblock_DefaultViewportType_DependentView()
         {
-            var source = Source(withTitleblock: false);
-            var model = Host.Load(doc);
-            model.UseDefaultViewportType = true;
-            model.ViewDuplOption = ViewDuplOption.AsDependent;
-            model.LegendOption = ViewOptions.PlaceDuplicate;
+            var copy = DuplicateOnce(model =>
+            {
+                model.UseDefaultViewportType = true;
+                model.ViewDuplOption = ViewDuplOption.AsDependent;
+                model.LegendOption = ViewOptions.PlaceDuplicate;
+            }, withTitleblock: false);
 
-            model.DoDuplicateSheets();
-            Assert.Equal(Result.Succeeded, Host.Process(model, doc));
-
-            var copy = Copies(source).Single();
             Assert.Null(Titleblock(copy));
             foreach (var viewport in Viewports(copy))
             {
