@@ -26,12 +26,12 @@ namespace Sheeets.Tests
 
         public void Dispose() => File.Delete(model.TempPath);
 
-        void Call(string method) => typeof(SheeetsModel).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, null);
+        object Call(string method) => typeof(SheeetsModel).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, null);
 
         DataChecker ReadBack(string text)
         {
             File.WriteAllText(model.TempPath, text, Encoding.UTF8);
-            return (DataChecker)typeof(SheeetsModel).GetMethod("UpdateData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, null);
+            return (DataChecker)Call("UpdateData");
         }
 
         [Fact]
