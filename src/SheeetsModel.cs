@@ -743,7 +743,7 @@ namespace Brimeto.Ribbon.Sheeets
         private DataChecker ShowAndUpdateCSV(DataChecker dataChecker)
         {
             ProcessStartInfo psi = new ProcessStartInfo(TempPath) { UseShellExecute = true };
-            System.Diagnostics.Process.Start(psi);
+            System.Diagnostics.Process.Start(psi)?.Dispose();
             
             var haltTask = new SheetNamingInfoBox(dataChecker, this);
             haltTask.ShowDialog();
