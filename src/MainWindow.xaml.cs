@@ -29,10 +29,8 @@ namespace Brimeto.Ribbon.Sheeets {
         /// Model must be assigned before the window loads, or subscribing here fails.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e) {
-            var model = Model;
-
-            model.ContinueExec += Model_ContinueExec;
-            model.Closing += Model_Closing;
+            Model.ContinueExec += Model_ContinueExec;
+            Model.Closing += Model_Closing;
 
             LeaseManagerGUIHelper = new LeaseManagerGUIHelper(Model.AppInfo, this);
         }
@@ -50,9 +48,8 @@ namespace Brimeto.Ribbon.Sheeets {
         /// </summary>
         private void Window_Closed(object sender, EventArgs e) {
             LeaseManagerGUIHelper = null;
-            var model = Model;
-            model.ContinueExec -= Model_ContinueExec;
-            model.Closing -= Model_Closing;
+            Model.ContinueExec -= Model_ContinueExec;
+            Model.Closing -= Model_Closing;
 
         }
         public void ExecuteOnClick() {

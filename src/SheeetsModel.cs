@@ -214,9 +214,7 @@ namespace Brimeto.Ribbon.Sheeets
         /// </summary>
         public override Result Process(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            var res = _activeProcess(commandData, ref message, elements);
-
-            return res;
+            return _activeProcess(commandData, ref message, elements);
         }
 
         private ActiveProcessDelegate ActiveProcess
@@ -238,7 +236,6 @@ namespace Brimeto.Ribbon.Sheeets
         {
             var uiapp = commandData.Application;
             var doc = uiapp.ActiveUIDocument.Document;
-            var uidoc = uiapp.ActiveUIDocument;
 
             FamilyInstance titleblock = Utils.Utils.GetTitleblock(doc, ChosenSheet.Id);
 
@@ -320,7 +317,6 @@ namespace Brimeto.Ribbon.Sheeets
         {
             var uiapp = commandData.Application;
             var doc = uiapp.ActiveUIDocument.Document;
-            var uidoc = uiapp.ActiveUIDocument;
 
             var selectedRevisions = Revisions.Where(x => x.IsSelected).Select(x => x.Id).ToList();
 
@@ -745,8 +741,7 @@ namespace Brimeto.Ribbon.Sheeets
             ProcessStartInfo psi = new ProcessStartInfo(TempPath) { UseShellExecute = true };
             System.Diagnostics.Process.Start(psi)?.Dispose();
             
-            var haltTask = new SheetNamingInfoBox(dataChecker, this);
-            haltTask.ShowDialog();
+            new SheetNamingInfoBox(dataChecker, this).ShowDialog();
 
             // The file is read back only when the user chose to keep checking; otherwise the
             // previous checker is returned and the loop ends.
@@ -818,17 +813,15 @@ namespace Brimeto.Ribbon.Sheeets
         /// </summary>
         private char GetDelimiter()
         {
-            var firstPart = Header1;
-
             using (StreamReader reader = new StreamReader(TempPath))
             {
                 while (!reader.EndOfStream)
                 {
                     string line = reader.ReadLine();
 
-                    if (line.StartsWith(firstPart))
+                    if (line.StartsWith(Header1))
                     {
-                        line = line.Remove(0, firstPart.Length);
+                        line = line.Remove(0, Header1.Length);
 
                         if (line.Length > 0)
                             return line[0];

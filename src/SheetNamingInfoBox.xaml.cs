@@ -37,8 +37,7 @@ namespace Brimeto.Ribbon.Sheeets {
             }
         }
         private void Cancel_Button_Click(object sender, RoutedEventArgs e) {
-            var dc = (DataChecker)DataContext;
-            dc.KeepChecking = false;
+            ((DataChecker)DataContext).KeepChecking = false;
             this.Close();
         }
         /// <summary>
